@@ -68,7 +68,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => Engine.Tree(this).Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>()).ToArray();

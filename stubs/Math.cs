@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.x * f, a.y * f, a.z * f);
 		public static Vector3 operator *(float f, Vector3 a) => a * f;
 		public static Vector3 operator /(Vector3 a, float f) => new Vector3(a.x / f, a.y / f, a.z / f);
-		public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
 	}
 
 	public struct Quaternion
@@ -109,7 +108,7 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float width, height;
+		public float width;
 	}
 
 	/// <summary>Drawn from a fixed seed, set again by Engine.Reset.</summary>

@@ -68,7 +68,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, WindowsPlayer, WindowsWebPlayer, OSXEditor, OSXPlayer, OSXWebPlayer, OSXDashboardPlayer }
+	public enum RuntimePlatform { Android, WindowsEditor, WindowsPlayer, WindowsWebPlayer, OSXEditor, OSXPlayer, OSXWebPlayer, OSXDashboardPlayer }
 
 	public static class Application
 	{

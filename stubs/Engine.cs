@@ -12,8 +12,8 @@ namespace UnityEngine
 	public class Object
 	{
 		static int ids;
-		[NonSerialized] readonly int id = ++ids;
-		[NonSerialized] internal bool destroyed;
+		readonly int id = ++ids;
+		internal bool destroyed;
 		public string name;
 
 		public int GetInstanceID() => id;
@@ -42,8 +42,8 @@ namespace UnityEngine
 
 	public sealed class GameObject : Object
 	{
-		[NonSerialized] internal List<Component> comps = new List<Component>();
-		[NonSerialized] internal bool inScene = true, keep;
+		internal List<Component> comps = new List<Component>();
+		internal bool inScene = true, keep;
 		public int layer;
 		public bool activeSelf { get; internal set; } = true;
 		public bool activeInHierarchy => activeSelf && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy);
@@ -83,7 +83,7 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		[NonSerialized] internal GameObject go;
+		internal GameObject go;
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public T GetComponent<T>() => go.GetComponent<T>();
@@ -243,7 +243,7 @@ namespace UnityEngine
 				Physics.Step();
 			}
 			Each("Update");
-			foreach (Call c in calls.Where(c => c.at <= Time.time + 1e-4f).ToList())
+			foreach (Call c in calls.Where(c => Due(c.at)).ToList())
 			{
 				if (!calls.Contains(c))
 					continue;
@@ -253,17 +253,20 @@ namespace UnityEngine
 					calls.Remove(c);
 				Send(c.b, c.m);
 			}
-			var due = pending.Where(p => p.at <= Time.time + 1e-4f).ToList();
+			var due = pending.Where(p => Due(p.at)).ToList();
 			pending.RemoveAll(due.Contains);
 			Kill(due.Select(p => p.o).ToList());
 		}
+
+		/// <summary>Due by now, allowing for the rounding of the summed 0.02 s steps.</summary>
+		static bool Due(float at) => at <= Time.time + 1e-4f;
 
 		static List<MonoBehaviour> Live() => objects.ToList().SelectMany(g => g.comps.OfType<MonoBehaviour>()).Where(b => b.live).ToList();
 
 		static void Each(string message)
 		{
 			foreach (MonoBehaviour b in Live().Where(b => !b.started))
-				if (b.live && !b.started)
+				if (b.live)
 				{
 					b.started = true;
 					Send(b, "Start");

@@ -123,11 +123,12 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			List<Collider> cols = Colliders();
+			HashSet<Collider> moving = cols.Where(c => c.GetComponent<Rigidbody>()).ToHashSet();
 			float dt = Time.fixedDeltaTime;
 			foreach (Rigidbody r in Engine.Active().Select(g => g.GetComponent<Rigidbody>()).Where(r => r).ToList())
 			{
 				if (r.useGravity)
-					r.velocity = cols.Any(c => !c.GetComponent<Rigidbody>() && r.GetComponent<Collider>() is Collider own && Overlap(own, c))
+					r.velocity = r.GetComponent<Collider>() is Collider own && cols.Any(c => !moving.Contains(c) && Overlap(own, c))
 						? Vector3.zero : r.velocity + new Vector3(0, -9.81f * dt, 0);
 				r.transform.position += r.velocity * dt;
 			}
@@ -136,7 +137,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					Collider a = cols[i], b = cols[j];
-					if (!a.GetComponent<Rigidbody>() && !b.GetComponent<Rigidbody>() || !Overlap(a, b) || !now.Add((a, b)) || touching.Contains((a, b)))
+					if (!moving.Contains(a) && !moving.Contains(b) || !Overlap(a, b) || !now.Add((a, b)) || touching.Contains((a, b)))
 						continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					Notify(a, trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? (object)b : new Collision { collider = b });

@@ -340,7 +340,9 @@ public class AdsManager : MonoBehaviour
 		string adUnitId = InterstitialIosID;
         #endif
 
-        // Create an interstitial.
+        // Create an interstitial, after destroying the one shown.
+        if (interstitial != null)
+            interstitial.Destroy();
         interstitial = new InterstitialAd(adUnitId);
         interstitial.AdClosed += HandleInterstitialClosed;
         interstitial.LoadAd(createAdRequest());

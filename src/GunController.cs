@@ -62,14 +62,14 @@ public class GunController : MonoBehaviour
 
 		// The elevation is clamped against the rest angle: at most 30 degrees up and 15 down,
 		// chosen by the local yaw.
-		if(Mathf.Abs(transform.localEulerAngles.y) > 160)
+		if(Mathf.Abs(Mathf.DeltaAngle(0, transform.localEulerAngles.y)) > 160)
 		{
-			if(-transform.localEulerAngles.x + def_ang.x > max_limit)
+			if(Mathf.DeltaAngle(transform.localEulerAngles.x, def_ang.x) > max_limit)
 			{
 				transform.localEulerAngles = def_ang - Vector3.right * max_limit;
 			}
 		} else {
-			if(-transform.localEulerAngles.x + def_ang.x > -min_limit)
+			if(Mathf.DeltaAngle(transform.localEulerAngles.x, def_ang.x) < min_limit)
 			{
 				transform.localEulerAngles = def_ang - Vector3.right * min_limit;
 			}

@@ -20,7 +20,9 @@ public class TankAIController : MonoBehaviour
 
 		targetAtk = null;
 
-		// A random first delay up to 3 s staggers the tanks, then it repeats every 2 s.
+		// A random first delay up to 3 s staggers the tanks, then it repeats every 2 s. OnEnable runs
+		// Start before Unity does, so a timer already set is dropped first.
+		CancelInvoke("Work");
 		InvokeRepeating("Work", Random.value * 3, 2);
 
 		// Camera children are removed so AI tanks don't render views.

@@ -156,6 +156,12 @@ public class TankController : MonoBehaviour
 	/// </summary>
 	public void Damage(float vol)
 	{
+		// A dead tank takes no more damage.
+		if(!this.enabled)
+		{
+			return;
+		}
+
 		// A lost player tank is removed from the saved fleet of its Type.
 		if(cmd == 0)
 		{

@@ -5,7 +5,7 @@ public class UIJoistick : MonoBehaviour {
     /// <summary>
     /// int.MinValue means no finger is tracked.
     /// </summary>
-    private int cur_finger_id;
+    private int cur_finger_id = int.MinValue;
     private Vector3 joystic_pos;
     private float radius;
 

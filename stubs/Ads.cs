@@ -52,6 +52,7 @@ namespace GoogleMobileAds.Api
 		public InterstitialAd(string adUnitId) { }
 		public void LoadAd(AdRequest request) => loaded = true;
 		public bool IsLoaded() => loaded;
+		public void Destroy() => loaded = false;
 		public void Show()
 		{
 			loaded = false;

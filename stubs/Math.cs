@@ -98,6 +98,8 @@ namespace UnityEngine
 	{
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
+		/// <summary>target − current, brought into -180..180.</summary>
+		public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
 	}
 
 	public struct Color

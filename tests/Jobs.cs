@@ -160,7 +160,7 @@ public class Jobs : GameTest
 	{
 		EnemyCount.count = 2;
 		PlayerPrefs.SetInt("tank_0", 2);
-		Run("load Battle", "wait 90");
+		Run("load Battle", "wait 200");
 		Assert.Contains(Object.FindObjectsOfType<TankController>(), t => !t.enabled);
 	}
 
@@ -198,6 +198,9 @@ public class Jobs : GameTest
 		tank.SetTarget(new Vector3(0, 100, 100));
 		Run("wait 1");
 		Assert.InRange(Find("Gun").transform.localEulerAngles.x, 345, 352);
+		tank.SetTarget(new Vector3(0, -100, 100));
+		Run("wait 4");
+		Assert.Equal(15, Find("Gun").transform.localEulerAngles.x, 1);
 	}
 
 	[Fact]
@@ -233,6 +236,8 @@ public class Jobs : GameTest
 		Assert.Equal(1500, PlayerPrefs.GetInt("balanse"));
 		Run("load Battle");
 		Tanks(0).Single().Damage(10);
+		Tanks(0).Single().Damage(10);
+		Assert.Equal(0, PlayerPrefs.GetInt("tank_0"));
 		Assert.NotNull(Find("LoseGUI"));
 		Assert.Null(Find("WinGUI"));
 		Assert.Equal(1000, PlayerPrefs.GetInt("balanse"));
@@ -333,6 +338,8 @@ public class Jobs : GameTest
 		Assert.False(DZVirtGamePad.IsWinPlatform());
 		Run("platform OSXPlayer", "down Mouse0", "wait 0.02", "scroll 1", "wait 0.04");
 		Assert.Equal("AaBXAX", log);
+		Run("down Fire1", "down Mouse0", "wait 0.02", "up Fire1", "up Mouse0", "wait 0.04");
+		Assert.Equal("AaBXAXAa", log);
 		Assert.True(DZVirtGamePad.IsWinPlatform());
 		Assert.Same(Object.FindObjectOfType<UIJoistick>(), pad.GetJStick());
 		Assert.Same(Object.FindObjectOfType<UITouchPad>(), pad.GetTPad());

@@ -95,8 +95,6 @@ namespace UnityEngine
 
         private void Update()
         {
-            // If Fire1 is also bound to the left mouse button, one desktop click raises A down and
-            // A up twice.
             if (Input.GetButtonDown("Fire1")) OnABtnDown();
             if (Input.GetButtonUp("Fire1")) OnABtnUp();
             if (Input.GetButtonDown("Fire2")) OnBBtnClick();
@@ -104,8 +102,9 @@ namespace UnityEngine
 
             if(IsWinPlatform())
             {
-                if (Input.GetMouseButtonDown(0)) OnABtnDown();
-                if (Input.GetMouseButtonUp(0)) OnABtnUp();
+                // Where Fire1 is also bound to the left mouse button, its click has raised A already.
+                if (Input.GetMouseButtonDown(0) && !Input.GetButtonDown("Fire1")) OnABtnDown();
+                if (Input.GetMouseButtonUp(0) && !Input.GetButtonUp("Fire1")) OnABtnUp();
                 // Scrolling in either direction counts as an X click, once for every frame the
                 // wheel moves.
                 if (Mathf.Abs(Input.mouseScrollDelta.y) > 0) OnXBtnClick();

@@ -85,9 +85,9 @@ public class TankAIController : MonoBehaviour
 
 
 			// Aims steering 10 units to the target's side, which tends to circle it.
-			Vector3 vv = transform.InverseTransformPoint(targetAtk.position + transform.right * 10);
+			Vector3 steerPoint = transform.InverseTransformPoint(targetAtk.position + transform.right * 10);
 			
-			if(vv.x > 0)
+			if(steerPoint.x > 0)
 			{
 				tc.SetAxisH(1.0f);
 			} else {
@@ -97,10 +97,10 @@ public class TankAIController : MonoBehaviour
 
 			if(gc.patron != null)
 			{
-				float dir = Vector3.Distance(gc.transform.position, targetVect);
+				float dist = Vector3.Distance(gc.transform.position, targetVect);
 				// Advances while the line of fire is blocked closer than 20 units short of the
 				// target.
-				if(dir > 20 && Physics.Raycast(gc.transform.position, gc.transform.forward, dir - 20))
+				if(dist > 20 && Physics.Raycast(gc.transform.position, gc.transform.forward, dist - 20))
 				{
 					tc.SetAxisV(1);
 				} else {
@@ -108,7 +108,6 @@ public class TankAIController : MonoBehaviour
 					tc.SetAxisV(0);
 
 					Vector3 v = gc.transform.InverseTransformPoint(targetVect);
-					float mag = v.magnitude;
 					// Fires when the forward component passes magnitude/300, capped at 0.9, so at
 					// 150 units it needs 0.5.
 					if(v.normalized.z > Mathf.Clamp(v.magnitude / 300, 0, 0.9f))

@@ -8,7 +8,7 @@ public class BashniaController : MonoBehaviour
 	float speed = 10.0f;
 	public float def_speed = 10.0f;
 
-	float curAngel;
+	float curAngle;
 	float targetAngle;
 
 	Vector3 target;

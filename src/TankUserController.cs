@@ -6,7 +6,7 @@ using UnityEngine.Events;
 public class TankUserController : MonoBehaviour
 {
     private TankController tc;
-    private float basniaTurnAng = 0;
+    private float bashniaTurnAng = 0;
     GunController gun;
     Image indicator;
 
@@ -37,7 +37,7 @@ public class TankUserController : MonoBehaviour
         tc.SetAxisV(CrossPlatformInputManager.GetAxis("Vertical"));
         // Each frame adds ButtonTurnBashnia.volue × deltaTime × 10 degrees, so a value of 1 held
         // for one second turns the turret 10 degrees. The angle is never wrapped.
-        basniaTurnAng += ButtonTurnBashnia.volue * Time.deltaTime * 10;
+        bashniaTurnAng += ButtonTurnBashnia.volue * Time.deltaTime * 10;
         if (gun.patron == null)
         {
             // The IsInvoking check keeps the repeat from restarting every frame while the gun is
@@ -54,7 +54,7 @@ public class TankUserController : MonoBehaviour
 
         // The angle is applied around world up to the hull's forward, so the turret keeps its
         // offset as the hull turns.
-        tc.SetTarget(Quaternion.AngleAxis(basniaTurnAng, Vector3.up)*transform.forward*10000);
+        tc.SetTarget(Quaternion.AngleAxis(bashniaTurnAng, Vector3.up)*transform.forward*10000);
     }
     void Miganie() {
         indicator.enabled = !indicator.enabled;
